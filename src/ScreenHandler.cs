@@ -1664,11 +1664,11 @@ public class ScreenHandler : MonoBehaviour
             GameObject objcategory = GameObject.Find("CategoryList");
             if (objcategory) 
             {
-                SortTopAdded.SetActive(true);
+                SortTopAdded.SetActive(false);
             }
             else 
             {
-                SortTopAdded.SetActive(false);
+                SortTopAdded.SetActive(true);
             }
             SortingPanel.SetActive(true);
         }
