@@ -875,7 +875,7 @@ public class ScreenHandler : MonoBehaviour
                     Temobject.transform.localScale = Vector3.one;
                     // Unlike movies, every series category is initialised, even one with no
                     // streams.
-                    Temobject.GetComponent<Categorys>().Init(GameController.Instance.CurrentUserChannels.categories_SeriesStream[x].category_name, GameController.Instance.CurrentUserChannels.categories_SeriesStream[x].availableChannel.Count.ToString(), GameController.Instance.CurrentUserChannels.categories_SeriesStream[x], null);
+                    Temobject.GetComponent<Categorys>().Init(GameController.Instance.CurrentUserChannels.categories_SeriesStream[x].category_name, GameController.Instance.CurrentUserChannels.categories_SeriesStream[x].availableChannel_Stream.Count.ToString(), GameController.Instance.CurrentUserChannels.categories_SeriesStream[x], null);
                     x = x + 1;
                     yield return true;
                 }
