@@ -44,7 +44,13 @@ namespace PlayerTests
             Host.Settle();
         }
 
-        public string Do(params string[] commands) => string.Concat(commands.Select(Host.Execute));
+        /// <summary>Runs the commands; no script may have thrown.</summary>
+        public string Do(params string[] commands)
+        {
+            string output = string.Concat(commands.Select(Host.Execute));
+            Assert.Empty(Runtime.Errors);
+            return output;
+        }
 
         public string Screen => Host.Show();
 
