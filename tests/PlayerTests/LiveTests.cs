@@ -192,7 +192,7 @@ namespace PlayerTests
             app.Do("click Live TV");
             Assert.DoesNotContain("CategoryList", app.Screen);
             Assert.Equal(lists, PlayerPrefs.GetString("ChannelAutoUpdate") != stale);
-            Assert.Equal(lists, app.Game.CurrentUserChannels.categories_LiveStream.Count == 3);
+            Assert.Equal(lists, app.Game.CurrentUserChannels.categories_LiveStream.Count == 4);
             Assert.Equal(guide, File.ReadAllText(epgFile).Contains("Morning Report"));
         }
 

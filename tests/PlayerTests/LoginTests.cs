@@ -56,7 +56,7 @@ namespace PlayerTests
             Assert.DoesNotContain("ManageUserPanel", screen);
             Assert.Contains("Date \"" + DateTime.Now.ToString("MMMM dd,yyyy") + "\"", screen);
             Assert.Matches("Time \"[0-9]{1,2}:[0-9]{2} (AM|PM)\"", screen);
-            Assert.Equal(3, app.Game.CurrentUserChannels.categories_LiveStream.Count);
+            Assert.Equal(4, app.Game.CurrentUserChannels.categories_LiveStream.Count);
             Assert.Equal(5, app.Game.CurrentUserChannels.available_channele_Movie.Count);
             Assert.Equal("alice", app.Game.CurrentUserData.user_info.username);
         }

@@ -60,11 +60,11 @@ namespace PlayerTests
         {
             var app = new App(panel).Dashboard();
             app.Do("click Series");
-            Assert.Contains("Name \"Drama\"\n        Count \"2\"", app.Screen);
+            Assert.Contains("Name \"Drama\"\n        Count \"3\"", app.Screen);
             app.Do("click Drama");
             string screen = app.Screen;
             Assert.Contains("Heading \"SERIES\"", screen);
-            Assert.Contains("Name \"Drama\"\n        " + Tiles("Hospital Nights", "River House"), screen);
+            Assert.Contains("Name \"Drama\"\n        " + Tiles("Hospital Nights", "Grand Hotel", "River House"), screen);
             app.Do("click River House");
             Assert.Contains("SeriesInfoPanel\n    Name \"River House\"\n    Plot \"A family keeps an old river house going.\"", app.Screen);
             app.Do("click Episodes");
