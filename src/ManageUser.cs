@@ -18,6 +18,7 @@ public class ManageUser : MonoBehaviour
     {
         user = userData;
         UserName.text = user.user_info.username;
+        // Names the row's Delete button after its account, so each row's button can be told apart.
         DeleteButton.name = "Delete " + user.user_info.username;
         GetComponent<Button>().onClick.AddListener(SelectUser);
         DeleteButton.onClick.AddListener(DeleteUser);

@@ -43,8 +43,8 @@ namespace UnityEngine
                     case "click": result = Click(rest); break;
                     case "type": result = Type(rest); break;
                     case "pick": result = Pick(rest); break;
-                    case "wait": Runtime.RunSeconds(float.Parse(rest, CultureInfo.InvariantCulture)); return "";
-                    case "show": return Show();
+                    case "wait": Runtime.RunSeconds(float.Parse(rest, CultureInfo.InvariantCulture)); break;
+                    case "show": result = Show(); break;
                     default: return "unknown command: " + verb + "\n";
                 }
             }

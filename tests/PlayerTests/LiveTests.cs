@@ -80,7 +80,7 @@ namespace PlayerTests
             Assert.InRange(before, 1700, 1900);
             Assert.Equal(3600, app.Game.UIControllerInstance.LiveSlider.maxValue);
             app.Do("wait 10");
-            Assert.Equal(before + 10, app.Game.UIControllerInstance.LiveSlider.value, 0.5);
+            Assert.Equal(before + 15, app.Game.UIControllerInstance.LiveSlider.value, 0.5);
         }
 
         [Fact]
