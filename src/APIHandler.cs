@@ -30,12 +30,14 @@ public class APIHandler : MonoBehaviour
         return "username=" + Uri.EscapeDataString(user.username) + "&password=" + Uri.EscapeDataString(user.password);
     }
 
-    /// <summary>Downloads a URL into responseText; null after an error, which is shown.</summary>
+    /// <summary>Downloads a URL into responseText, under the loader; null after an error, which is shown.</summary>
     private IEnumerator Download(string url)
     {
         responseText = null;
+        Loader.Instance.LoaderActivation();
         WWW www = new WWW(url);
         yield return www;
+        Loader.Instance.Loaderdeactivation();
         if (!string.IsNullOrEmpty(www.error))
         {
             ErrorManager.Instance.showError(www.error);
@@ -53,9 +55,7 @@ public class APIHandler : MonoBehaviour
     /// </summary>
     public IEnumerator Login(string username, string password, string portal, Action<USERDATA> onAccepted)
     {
-        Loader.Instance.LoaderActivation();
         yield return Download(portal.TrimEnd('/') + "/player_api.php?username=" + Uri.EscapeDataString(username) + "&password=" + Uri.EscapeDataString(password));
-        Loader.Instance.Loaderdeactivation();
         if (responseText == null)
         {
             yield break;
@@ -82,7 +82,6 @@ public class APIHandler : MonoBehaviour
     public IEnumerator DownloadLists()
     {
         LastDownloadOk = false;
-        Loader.Instance.LoaderActivation();
         string api = BaseUrl() + "player_api.php?" + Credentials() + "&action=";
         var texts = new List<string>();
         foreach (string action in new[] { "get_live_categories", "get_live_streams", "get_vod_categories", "get_vod_streams", "get_series_categories", "get_series" })
@@ -90,7 +89,6 @@ public class APIHandler : MonoBehaviour
             yield return Download(api + action);
             if (responseText == null)
             {
-                Loader.Instance.Loaderdeactivation();
                 yield break;
             }
             texts.Add(responseText);
@@ -117,15 +115,12 @@ public class APIHandler : MonoBehaviour
         GameController.Instance.CurrentUserChannels = channels;
         GameController.Instance.Default_categories_LiveStream = channels.categories_LiveStream;
         LastDownloadOk = true;
-        Loader.Instance.Loaderdeactivation();
     }
 
     /// <summary>Fetches a movie's info, fills the movie info panel and raises MovieInfoGetSuccesFully.</summary>
     public IEnumerator MovieInfo(AvailableChannel movie)
     {
-        Loader.Instance.LoaderActivation();
         yield return Download(BaseUrl() + "player_api.php?" + Credentials() + "&action=get_vod_info&vod_id=" + movie.stream_id);
-        Loader.Instance.Loaderdeactivation();
         if (responseText == null)
         {
             yield break;
@@ -145,9 +140,7 @@ public class APIHandler : MonoBehaviour
     /// </summary>
     public IEnumerator SeriesInfo(AvailableChannel_Stream series)
     {
-        Loader.Instance.LoaderActivation();
         yield return Download(BaseUrl() + "player_api.php?" + Credentials() + "&action=get_series_info&series_id=" + series.series_id);
-        Loader.Instance.Loaderdeactivation();
         if (responseText == null)
         {
             yield break;
@@ -173,9 +166,7 @@ public class APIHandler : MonoBehaviour
     /// <summary>Downloads the XMLTV guide into CurrentEPGData and saves it as EPGDATA.bin.</summary>
     public IEnumerator Epg()
     {
-        Loader.Instance.LoaderActivation();
         yield return Download(BaseUrl() + "xmltv.php?" + Credentials());
-        Loader.Instance.Loaderdeactivation();
         if (responseText == null)
         {
             yield break;
