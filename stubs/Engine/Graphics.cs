@@ -123,15 +123,13 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Nothing is drawn, so a sprite keeps only its name: its size, or the placeholder's name.</summary>
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, name = (int)rect.width + "x" + (int)rect.height };
+            new Sprite { name = (int)rect.width + "x" + (int)rect.height };
 
         /// <summary>A named blank sprite, the placeholder for the scene's art.</summary>
-        public static Sprite Blank(string name) => new Sprite { texture = new Texture2D(1, 1), rect = new Rect(0, 0, 1, 1), name = name };
+        public static Sprite Blank(string name) => new Sprite { name = name };
     }
 }

@@ -46,6 +46,5 @@ namespace UnityEngine
     {
         public const float Step = 0.1f;
         public static float time => (float)(Runtime.frame * (double)Step);
-        public static float deltaTime => Step;
     }
 }
