@@ -12,7 +12,7 @@ public class UMPUIExample : MonoBehaviour
 
     public string Path { get; set; }
 
-    /// <summary>What the player does now: "playing &lt;path&gt;" or "stopped".</summary>
+    /// <summary>What the player does now: "playing &lt;path&gt;", "paused &lt;path&gt;" or "stopped".</summary>
     public string State { get; private set; } = "stopped";
 
     public void OnPlayClick()
@@ -22,6 +22,8 @@ public class UMPUIExample : MonoBehaviour
     }
 
     public void Play() => State = "playing " + Path;
+
+    public void Pause() => State = "paused " + Path;
 
     public void Stop() => State = "stopped";
 }

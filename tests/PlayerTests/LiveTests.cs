@@ -122,9 +122,12 @@ namespace PlayerTests
             Assert.Contains("PlayPause [image: play]", app.Screen);
             app.Do("click PlayPause");
             Assert.Contains("PlayPause [image: pause]", app.Screen);
-            app.Do("click PlayPause", "click PlayPause", "click Next");
+            Assert.Contains("[player: paused " + app.Portal + "/live/alice/alice123/201.ts]", app.Screen);
+            app.Do("click PlayPause");
+            Assert.Contains("[player: playing " + app.Portal + "/live/alice/alice123/201.ts]", app.Screen);
+            app.Do("click PlayPause", "click Next");
             Assert.Contains("PlayPause [image: play]", app.Screen);
-            Assert.Contains("/202.ts", app.Screen);
+            Assert.Contains("[player: playing " + app.Portal + "/live/alice/alice123/202.ts]", app.Screen);
         }
 
         [Fact]
@@ -135,9 +138,12 @@ namespace PlayerTests
             string screen = app.Screen;
             Assert.Contains("NoGuide \"No programme guide found\"", screen);
             Assert.Contains("Text \"Install EPG\"", screen);
-            app.Do("click Install EPG", "click Close", "click Guide");
+            app.Do("click InstallEpgButton");
             screen = app.Screen;
             Assert.True(File.Exists(Path.Combine(app.Data, "EPGDATA.bin")));
+            Assert.Contains("EpgTitle \"City Live\"", screen);
+            Assert.Contains("EpgTitle \"Evening City\"", screen);
+            Assert.DoesNotContain("InstallEpgButton", screen);
             Assert.Contains("ChannelName \"City Report\"\n    ChannelLogo [image: 50x50]", screen);
             Assert.Contains("EpgTitle \"Early Edition\"", screen);
             Assert.Contains("EpgDesc \"Live from the city hall.\"", screen);
