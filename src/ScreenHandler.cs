@@ -140,6 +140,7 @@ public class ScreenHandler : MonoBehaviour
     public Image EpgChannelImage;
     [SerializeField]
     public Sprite EpgChannelImageBlank;
+    private Texture2D EpgChannelTexture;
     public Transform Epg_StartImg, Epg_EndImg, Epg_TitleImg, Epg_Descimg;
     public GameObject EpgRecordNotFound;
     public GameObject ObjEpgInstall;
@@ -912,7 +913,11 @@ public class ScreenHandler : MonoBehaviour
             GetComponent<UIController>().SetLiveChannelHeading("<size=50>" + GameController.Instance.LiveTvHeading + " |</size> " + GameController.Instance.CurrentCategories.category_name);
         }
 
-        if (GameController.Instance.CurrentUserData.SortData.SortChannels == "Default")
+        if (catergory == null)
+        {
+            // ALL (no category) lists every live channel below, in the panel's order.
+        }
+        else if (GameController.Instance.CurrentUserData.SortData.SortChannels == "Default")
         {
             // "Default" assigns the stored default channel list. The other options sort
             // CurrentCategories' channels and store the result on the category passed in.
@@ -1760,9 +1765,12 @@ public class ScreenHandler : MonoBehaviour
                 fileName111 = fileName111.Replace("?", string.Empty);
                 fileName111 = fileName111 + ".png";
                 var bytes = System.IO.File.ReadAllBytes(Application.persistentDataPath + "/" + fileName111);
+                // The icon texture of the previous opening is freed before a new one is made.
+                Destroy(EpgChannelTexture);
                 // The 50×50 size is only a starting size, because LoadImage resizes the texture to
                 // the decoded image.
                 Texture2D texture2 = new Texture2D(50, 50);
+                EpgChannelTexture = texture2;
                 texture2.LoadImage(bytes);
                 texture2.Apply();
                 // The pivot is at the bottom-left corner of the full texture.
@@ -1804,10 +1812,10 @@ public class ScreenHandler : MonoBehaviour
             EpgRecordNotFound.SetActive(false);
             ObjEpgInstall.SetActive(false);
             // Builds the source time-zone offset from the part after the space in the first
-            // programme's start stamp. Substring(0,3) keeps the sign with the hours and
-            // Substring(3,2) takes the minutes, so "+0530" gives 5 h 30 min. This one offset is
-            // applied to every programme in the list.
-            System.TimeSpan ts = new System.TimeSpan(int.Parse(GameController.Instance.EpgPrograme[0].start.Split(char.Parse(" "))[1].Substring(0, 3)), int.Parse(GameController.Instance.EpgPrograme[0].start.Split(char.Parse(" "))[1].Substring(3, 2)), 0);
+            // programme's start stamp. Substring(0,3) keeps the sign with the hours and the sign
+            // is put before Substring(3,2), the minutes, so "+0530" gives 5 h 30 min and "-0330"
+            // gives -3 h -30 min. This one offset is applied to every programme in the list.
+            System.TimeSpan ts = new System.TimeSpan(int.Parse(GameController.Instance.EpgPrograme[0].start.Split(char.Parse(" "))[1].Substring(0, 3)), int.Parse(GameController.Instance.EpgPrograme[0].start.Split(char.Parse(" "))[1].Substring(0, 1) + GameController.Instance.EpgPrograme[0].start.Split(char.Parse(" "))[1].Substring(3, 2)), 0);
             // Each programme adds four cells (start, stop, title, description), which match the
             // four columns that Update sizes on Epg_Parent.
             foreach (var item in GameController.Instance.EpgPrograme)

@@ -44,6 +44,7 @@ public class VideoPanelChannel : MonoBehaviour
     private string strNextStartTime;
     private string strnextStopTime;
     private string strCurStartTimeSpan;
+    private bool blnLogoPending;
     
     public void Init(AvailableChannel channel)
     {
@@ -55,6 +56,7 @@ public class VideoPanelChannel : MonoBehaviour
         Name.text = channel.name;
         if (!string.IsNullOrEmpty(mChannel.stream_icon))
         {
+            blnLogoPending = true;
             StartCoroutine(GetSprite(mChannel.stream_icon));
         }
         GetComponent<Button>().onClick.AddListener(SetVideo);
@@ -73,6 +75,11 @@ public class VideoPanelChannel : MonoBehaviour
         // Stops any guide or playback coroutine still running for an earlier channel before the
         // new ones start.
         StopAllCoroutines();
+        // A logo download that the stop above cut short starts again.
+        if (blnLogoPending)
+        {
+            StartCoroutine(GetSprite(mChannel.stream_icon));
+        }
         GameController.Instance.UMP_Live.blnStopFromChannel = true;
         
         
@@ -204,10 +211,10 @@ public class VideoPanelChannel : MonoBehaviour
             GameController.Instance.UIControllerInstance.LiveSlider.value = 0;
             GameController.Instance.EpgPrograme = GameController.Instance.CurrentEPGData.epgProgramme
                 .FindAll(x => x.channel == mChannel.epg_channel_id);
-            if (GameController.Instance.EpgPrograme.Count > 0)
+            if (GameController.Instance.EpgPrograme.Count > 1)
             {
                 // Stops one short of the end because each entry is paired with the one after it; a
-                // single entry never matches.
+                // single entry has no pair, so it takes the reset of the else branch.
                 for (var i = 0; i < GameController.Instance.EpgPrograme.Count - 1; i++)
                 {
                     strCurStartTime = string.Empty;
@@ -224,9 +231,10 @@ public class VideoPanelChannel : MonoBehaviour
                     strCurStartTimeSpan =
                         GameController.Instance.EpgPrograme[i].start.Split(char.Parse(" "))[1];
                     // Takes hours from the first three characters (sign and two digits) and
-                    // minutes from the next two, so "+0130" gives 1 h 30 min.
+                    // minutes, with the same sign, from the next two, so "+0130" gives 1 h 30 min
+                    // and "-0130" gives -1 h -30 min.
                     TimeSpan ts = new TimeSpan(int.Parse(strCurStartTimeSpan.Substring(0, 3)),
-                        int.Parse(strCurStartTimeSpan.Substring(3, 2)), 0);
+                        int.Parse(strCurStartTimeSpan.Substring(0, 1) + strCurStartTimeSpan.Substring(3, 2)), 0);
                     strNextStartTime =
                         GameController.Instance.EpgPrograme[i + 1].start.Split(char.Parse(" "))[0];
                     strnextStopTime =
@@ -409,11 +417,16 @@ public class VideoPanelChannel : MonoBehaviour
         {
             WWW www = new WWW(url);
             yield return www;
-            // An empty response is treated as a failed download, so nothing is shown or saved.
-            if (!String.IsNullOrEmpty(www.text))
+            // An error or an empty response is treated as a failed download, so nothing is shown
+            // or saved.
+            if (String.IsNullOrEmpty(www.error) && !String.IsNullOrEmpty(www.text))
             {
-                Img.sprite = Sprite.Create(ScaleTexture(www.texture, 50, 50), new Rect(0, 0, 50, 50), new Vector2(0, 0));
-                StartCoroutine(SaveImageInResources(ScaleTexture(www.texture, 50, 50), url));
+                // One scaled copy is shown and saved; the downloaded texture is freed.
+                Texture2D source = www.texture;
+                Texture2D tex = ScaleTexture(source, 50, 50);
+                Destroy(source);
+                Img.sprite = Sprite.Create(tex, new Rect(0, 0, 50, 50), new Vector2(0, 0));
+                StartCoroutine(SaveImageInResources(tex, url));
             }
 
             www.Dispose();
@@ -434,6 +447,7 @@ public class VideoPanelChannel : MonoBehaviour
             tex.Apply();
             Img.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0, 0));
         }
+        blnLogoPending = false;
     }
 
     bool GetImagesFromResources(string fileName)

@@ -61,6 +61,15 @@ namespace PlayerTests
             Assert.Contains("Name \"World News\"", screen);
             Assert.Contains("Name \"Business Daily\"", screen);
             Assert.DoesNotContain("NoChannels", screen);
+
+            // No category (ALL) lists every live channel, and the loader goes.
+            app.Game.GetComponent<ScreenHandler>().OpenChannelListPanel(null);
+            app.Do("wait 1");
+            screen = app.Screen;
+            Assert.Contains("Heading \"ALL\"", screen);
+            Assert.Contains("Name \"World News\"", screen);
+            Assert.Contains("Name \"Goal TV\"", screen);
+            Assert.DoesNotContain("Loading", screen);
         }
 
         [Fact]
