@@ -184,10 +184,10 @@ public class ScreenHandler : MonoBehaviour
     public string strSort = string.Empty;
     public bool blnPageChanged = false;
     /// <summary>
-    /// x is the running index into the real categories while the synthetic "ALL" and "FAVOURITES"
-    /// rows take the first two slots.
+    /// The running index into the real categories while the synthetic "ALL" and "FAVOURITES" rows
+    /// take the first two slots.
     /// </summary>
-    public int x = 0;
+    public int categoryIndex = 0;
     /// <summary>
     /// Last width of the category grid. Update compares against it to avoid resizing the grids
     /// every frame.
@@ -812,10 +812,10 @@ public class ScreenHandler : MonoBehaviour
         }
         else if (streamType == "Movie_Stream")
         {
-            x = 0;
+            categoryIndex = 0;
             GetComponent<UIController>().SetChannelListHeading("MOVIES");
             // The loop runs two extra times for the synthetic "ALL" and "FAVOURITES" entries at i
-            // = 0 and 1. x indexes the real categories, so x = i − 2 in the else branch.
+            // = 0 and 1. categoryIndex counts the real categories: i − 2 in the else branch.
             for (int i = 0; i < GameController.Instance.CurrentUserChannels.categories_Movie.Count + 2; i++)
             {
                 if (i == 0)
@@ -839,18 +839,18 @@ public class ScreenHandler : MonoBehaviour
                     Temobject.transform.localScale = Vector3.one;
                     // A template object is created for every real category, but it is initialised
                     // only when that category has channels.
-                    if (GameController.Instance.CurrentUserChannels.categories_Movie[x].availableChannel.Count > 0)
+                    if (GameController.Instance.CurrentUserChannels.categories_Movie[categoryIndex].availableChannel.Count > 0)
                     {
-                        Temobject.GetComponent<Categorys>().Init(GameController.Instance.CurrentUserChannels.categories_Movie[x].category_name, GameController.Instance.CurrentUserChannels.categories_Movie[x].availableChannel.Count.ToString(), GameController.Instance.CurrentUserChannels.categories_Movie[x], "Movie");
+                        Temobject.GetComponent<Categorys>().Init(GameController.Instance.CurrentUserChannels.categories_Movie[categoryIndex].category_name, GameController.Instance.CurrentUserChannels.categories_Movie[categoryIndex].availableChannel.Count.ToString(), GameController.Instance.CurrentUserChannels.categories_Movie[categoryIndex], "Movie");
                     }
-                    x = x + 1;
+                    categoryIndex = categoryIndex + 1;
                     yield return true;
                 }
             }
         }
         else if (streamType == "Series_Stream")
         {
-            x = 0;
+            categoryIndex = 0;
             GetComponent<UIController>().SetChannelListHeading("SERIES");
             for (int i = 0; i < GameController.Instance.CurrentUserChannels.categories_SeriesStream.Count + 2; i++)
             {
@@ -876,8 +876,8 @@ public class ScreenHandler : MonoBehaviour
                     Temobject.transform.localScale = Vector3.one;
                     // Unlike movies, every series category is initialised, even one with no
                     // streams.
-                    Temobject.GetComponent<Categorys>().Init(GameController.Instance.CurrentUserChannels.categories_SeriesStream[x].category_name, GameController.Instance.CurrentUserChannels.categories_SeriesStream[x].availableChannel_Stream.Count.ToString(), GameController.Instance.CurrentUserChannels.categories_SeriesStream[x], null);
-                    x = x + 1;
+                    Temobject.GetComponent<Categorys>().Init(GameController.Instance.CurrentUserChannels.categories_SeriesStream[categoryIndex].category_name, GameController.Instance.CurrentUserChannels.categories_SeriesStream[categoryIndex].availableChannel_Stream.Count.ToString(), GameController.Instance.CurrentUserChannels.categories_SeriesStream[categoryIndex], null);
+                    categoryIndex = categoryIndex + 1;
                     yield return true;
                 }
             }
@@ -1717,7 +1717,7 @@ public class ScreenHandler : MonoBehaviour
         EpgPanel.SetActive(true);
         StartCoroutine(GenerateList());
     }
-    bool GetImagesFromResources(string fileName)
+    bool IsImageSaved(string fileName)
     {
         // Reports whether a cached icon file already exists for this URL. Nothing is loaded here.
         if (!System.IO.File.Exists(ResolvePath(fileName)))
@@ -1754,17 +1754,17 @@ public class ScreenHandler : MonoBehaviour
         EpgChannelName.text = GameController.Instance.currentAvailableChannel.name;
         if (!string.IsNullOrEmpty(GameController.Instance.currentAvailableChannel.stream_icon))
         {
-            if (GetImagesFromResources(GameController.Instance.currentAvailableChannel.stream_icon))
+            if (IsImageSaved(GameController.Instance.currentAvailableChannel.stream_icon))
             {
                 // Repeats the ResolvePath flattening so the file read here is the same one whose
                 // existence was just checked.
-                string fileName111 = GameController.Instance.currentAvailableChannel.stream_icon.Replace("/", string.Empty);
-                fileName111 = fileName111.Replace(".", string.Empty);
-                fileName111 = fileName111.Replace(":", string.Empty);
-                fileName111 = fileName111.Replace("=", string.Empty);
-                fileName111 = fileName111.Replace("?", string.Empty);
-                fileName111 = fileName111 + ".png";
-                var bytes = System.IO.File.ReadAllBytes(Application.persistentDataPath + "/" + fileName111);
+                string iconFileName = GameController.Instance.currentAvailableChannel.stream_icon.Replace("/", string.Empty);
+                iconFileName = iconFileName.Replace(".", string.Empty);
+                iconFileName = iconFileName.Replace(":", string.Empty);
+                iconFileName = iconFileName.Replace("=", string.Empty);
+                iconFileName = iconFileName.Replace("?", string.Empty);
+                iconFileName = iconFileName + ".png";
+                var bytes = System.IO.File.ReadAllBytes(Application.persistentDataPath + "/" + iconFileName);
                 // The icon texture of the previous opening is freed before a new one is made.
                 Destroy(EpgChannelTexture);
                 // The 50×50 size is only a starting size, because LoadImage resizes the texture to

@@ -413,7 +413,7 @@ public class VideoPanelChannel : MonoBehaviour
     {
         // Logos already saved on the device are read from disk; otherwise they are downloaded once
         // and saved.
-        if (!GetImagesFromResources(url))
+        if (!IsImageSaved(url))
         {
             WWW www = new WWW(url);
             yield return www;
@@ -450,7 +450,7 @@ public class VideoPanelChannel : MonoBehaviour
         blnLogoPending = false;
     }
 
-    bool GetImagesFromResources(string fileName)
+    bool IsImageSaved(string fileName)
     {
         if (!System.IO.File.Exists(ResolvePath(fileName)))
         {
