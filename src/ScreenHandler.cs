@@ -703,10 +703,9 @@ public class ScreenHandler : MonoBehaviour
             // ChannelAutoUpdate must hold a date string that DateTime.Parse accepts, or this
             // throws.
             System.TimeSpan ts = System.DateTime.Now - System.DateTime.Parse(PlayerPrefs.GetString("ChannelAutoUpdate"));
-            int resultInDays = ts.Days;
             // TimeSpan.Days truncates, so 23 h 59 min counts as 0 days and does not yet trigger a
-            // refresh. Parsing the int's own text gives back the same number.
-            if (int.Parse(resultInDays.ToString()) >= 1)
+            // refresh.
+            if (ts.Days >= 1)
             {
                 if (System.IO.File.Exists(Application.persistentDataPath + "/EPGDATA.bin"))
                 {
@@ -728,8 +727,7 @@ public class ScreenHandler : MonoBehaviour
             if (PlayerPrefs.GetInt("PlayerAutoUpdateEpg") == 1 && PlayerPrefs.GetInt("PlayerChannelAutoUpdate") == 0)
             {
                 System.TimeSpan ts = System.DateTime.Now - System.DateTime.Parse(PlayerPrefs.GetString("ChannelAutoUpdate"));
-                int resultInDays = ts.Days;
-                if (int.Parse(resultInDays.ToString()) >= 1)
+                if (ts.Days >= 1)
                 {
                     CheckUpdation(true, false);
                 }
@@ -742,8 +740,7 @@ public class ScreenHandler : MonoBehaviour
             else if (System.IO.File.Exists(Application.persistentDataPath + "/EPGDATA.bin") && (PlayerPrefs.GetInt("PlayerAutoUpdateEpg") == 0 && PlayerPrefs.GetInt("PlayerChannelAutoUpdate") == 1))
             {
                 System.TimeSpan ts = System.DateTime.Now - System.DateTime.Parse(PlayerPrefs.GetString("ChannelAutoUpdate"));
-                int resultInDays = ts.Days;
-                if (int.Parse(resultInDays.ToString()) >= 1)
+                if (ts.Days >= 1)
                 {
                     CheckUpdation(false, true);
                 }
@@ -944,8 +941,7 @@ public class ScreenHandler : MonoBehaviour
             {
                 // The search is a case-insensitive substring match on the channel name. An empty
                 // search box shows the whole category.
-                var List = catergory.availableChannel.Where(x => x.name.ToLower().Contains(GetComponent<UIController>().SearchText().ToLower()));
-                AvailableChannelLive = List.ToList();
+                AvailableChannelLive = catergory.availableChannel.Where(x => x.name.ToLower().Contains(GetComponent<UIController>().SearchText().ToLower())).ToList();
                 if (AvailableChannelLive.Count == 0)
                 {
                     channelList_Text.SetActive(true);
@@ -1075,8 +1071,7 @@ public class ScreenHandler : MonoBehaviour
         if (PlayerPrefs.GetInt("PlayerAutoUpdateEpg") == 0 && PlayerPrefs.GetInt("PlayerChannelAutoUpdate") == 0)
         {
             System.TimeSpan ts = System.DateTime.Now - System.DateTime.Parse(PlayerPrefs.GetString("ChannelAutoUpdate"));
-            int resultInDays = ts.Days;
-            if (int.Parse(resultInDays.ToString()) >= 1)
+            if (ts.Days >= 1)
             {
                 if (System.IO.File.Exists(Application.persistentDataPath + "/EPGDATA.bin"))
                 {
@@ -1108,8 +1103,7 @@ public class ScreenHandler : MonoBehaviour
             if (PlayerPrefs.GetInt("PlayerAutoUpdateEpg") == 1 && PlayerPrefs.GetInt("PlayerChannelAutoUpdate") == 0)
             {
                 System.TimeSpan ts = System.DateTime.Now - System.DateTime.Parse(PlayerPrefs.GetString("ChannelAutoUpdate"));
-                int resultInDays = ts.Days;
-                if (int.Parse(resultInDays.ToString()) >= 1)
+                if (ts.Days >= 1)
                 {
                     CheckUpdation(true, false);
                 }
@@ -1130,8 +1124,7 @@ public class ScreenHandler : MonoBehaviour
             else if (System.IO.File.Exists(Application.persistentDataPath + "/EPGDATA.bin") && (PlayerPrefs.GetInt("PlayerAutoUpdateEpg") == 0 && PlayerPrefs.GetInt("PlayerChannelAutoUpdate") == 1))
             {
                 System.TimeSpan ts = System.DateTime.Now - System.DateTime.Parse(PlayerPrefs.GetString("ChannelAutoUpdate"));
-                int resultInDays = ts.Days;
-                if (int.Parse(resultInDays.ToString()) >= 1)
+                if (ts.Days >= 1)
                 {
                     CheckUpdation(false, true);
                 }
@@ -1211,8 +1204,7 @@ public class ScreenHandler : MonoBehaviour
                 // With search text, only categories that contain a match get a row.
                 // AvailableChannelMovie is overwritten for each category, so it ends up holding
                 // the matches of the last category scanned.
-                var List = GameController.Instance.CurrentUserChannels.categories_Movie[i].availableChannel.Where(x => x.name.ToLower().Contains(GetComponent<UIController>().SearchTextMovie().ToLower()));
-                AvailableChannelMovie = List.ToList();
+                AvailableChannelMovie = GameController.Instance.CurrentUserChannels.categories_Movie[i].availableChannel.Where(x => x.name.ToLower().Contains(GetComponent<UIController>().SearchTextMovie().ToLower())).ToList();
                 if (AvailableChannelMovie.Count > 0)
                 {
                     blnNotFound = true;
@@ -1251,8 +1243,7 @@ public class ScreenHandler : MonoBehaviour
         if (PlayerPrefs.GetInt("PlayerAutoUpdateEpg") == 0 && PlayerPrefs.GetInt("PlayerChannelAutoUpdate") == 0)
         {
             System.TimeSpan ts = System.DateTime.Now - System.DateTime.Parse(PlayerPrefs.GetString("ChannelAutoUpdate"));
-            int resultInDays = ts.Days;
-            if (int.Parse(resultInDays.ToString()) >= 1)
+            if (ts.Days >= 1)
             {
                 if (System.IO.File.Exists(Application.persistentDataPath + "/EPGDATA.bin"))
                 {
@@ -1282,8 +1273,7 @@ public class ScreenHandler : MonoBehaviour
             if (PlayerPrefs.GetInt("PlayerAutoUpdateEpg") == 1 && PlayerPrefs.GetInt("PlayerChannelAutoUpdate") == 0)
             {
                 System.TimeSpan ts = System.DateTime.Now - System.DateTime.Parse(PlayerPrefs.GetString("ChannelAutoUpdate"));
-                int resultInDays = ts.Days;
-                if (int.Parse(resultInDays.ToString()) >= 1)
+                if (ts.Days >= 1)
                 {
                     CheckUpdation(true, false);
                 }
@@ -1304,8 +1294,7 @@ public class ScreenHandler : MonoBehaviour
             else if (System.IO.File.Exists(Application.persistentDataPath + "/EPGDATA.bin") && (PlayerPrefs.GetInt("PlayerAutoUpdateEpg") == 0 && PlayerPrefs.GetInt("PlayerChannelAutoUpdate") == 1))
             {
                 System.TimeSpan ts = System.DateTime.Now - System.DateTime.Parse(PlayerPrefs.GetString("ChannelAutoUpdate"));
-                int resultInDays = ts.Days;
-                if (int.Parse(resultInDays.ToString()) >= 1)
+                if (ts.Days >= 1)
                 {
                     CheckUpdation(false, true);
                 }
@@ -1381,8 +1370,7 @@ public class ScreenHandler : MonoBehaviour
         {
             if (GetComponent<UIController>().SearchTextMovie() != string.Empty)
             {
-                var List = GameController.Instance.CurrentUserChannels.categories_SeriesStream[i].availableChannel_Stream.Where(x => x.name.ToLower().Contains(GetComponent<UIController>().SearchTextMovie().ToLower()));
-                AvailableChannelSeries = List.ToList();
+                AvailableChannelSeries = GameController.Instance.CurrentUserChannels.categories_SeriesStream[i].availableChannel_Stream.Where(x => x.name.ToLower().Contains(GetComponent<UIController>().SearchTextMovie().ToLower())).ToList();
                 if (AvailableChannelSeries.Count > 0)
                 {
                     blnNotFound = true;
@@ -1483,14 +1471,11 @@ public class ScreenHandler : MonoBehaviour
 
         for (int i = 0; i < GameController.Instance.CurrentUserChannels.categories_Seasons.Count; i++)
         {
-            // EpisodList is computed per season but is not used afterwards.
-            var EpisodList = GameController.Instance.CurrentUserChannels.categories_Seasons[i].availableEpisode.OrderBy(o => o.episode_num).ToList();
             if (GetComponent<UIController>().SearchTextMovie() != string.Empty)
             {
                 // The episode search matches on title, case-insensitively.
                 // AavailableChannelEpisode keeps the matches of the last season scanned.
-                var List = GameController.Instance.CurrentUserChannels.categories_Seasons[i].availableEpisode.Where(x => x.title.ToLower().Contains(GetComponent<UIController>().SearchTextMovie().ToLower()));
-                AavailableChannelEpisode = List.ToList();
+                AavailableChannelEpisode = GameController.Instance.CurrentUserChannels.categories_Seasons[i].availableEpisode.Where(x => x.title.ToLower().Contains(GetComponent<UIController>().SearchTextMovie().ToLower())).ToList();
                 if (AavailableChannelEpisode.Count > 0)
                 {
                     blnNotFound = true;
