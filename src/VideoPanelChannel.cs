@@ -81,12 +81,8 @@ public class VideoPanelChannel : MonoBehaviour
             StartCoroutine(GetSprite(mChannel.stream_icon));
         }
         GameController.Instance.UMP_Live.blnStopFromChannel = true;
-        
-        
-        {
-            StartCoroutine(PlayVideo());
-            StartCoroutine(SetEpg(mChannel));
-        }
+        StartCoroutine(PlayVideo());
+        StartCoroutine(SetEpg(mChannel));
     }
 
     IEnumerator PlayVideo()
