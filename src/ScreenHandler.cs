@@ -1741,15 +1741,7 @@ public class ScreenHandler : MonoBehaviour
         {
             if (IsImageSaved(GameController.Instance.currentAvailableChannel.stream_icon))
             {
-                // Repeats the ResolvePath flattening so the file read here is the same one whose
-                // existence was just checked.
-                string iconFileName = GameController.Instance.currentAvailableChannel.stream_icon.Replace("/", string.Empty);
-                iconFileName = iconFileName.Replace(".", string.Empty);
-                iconFileName = iconFileName.Replace(":", string.Empty);
-                iconFileName = iconFileName.Replace("=", string.Empty);
-                iconFileName = iconFileName.Replace("?", string.Empty);
-                iconFileName = iconFileName + ".png";
-                var bytes = System.IO.File.ReadAllBytes(Application.persistentDataPath + "/" + iconFileName);
+                var bytes = System.IO.File.ReadAllBytes(ResolvePath(GameController.Instance.currentAvailableChannel.stream_icon));
                 // The icon texture of the previous opening is freed before a new one is made.
                 Destroy(EpgChannelTexture);
                 // The 50×50 size is only a starting size, because LoadImage resizes the texture to

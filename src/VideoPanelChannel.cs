@@ -430,14 +430,7 @@ public class VideoPanelChannel : MonoBehaviour
         }
         else
         {
-            // Builds the same file name as ResolvePath, so the two must be changed together.
-            var tempFileName = url.Replace("/", string.Empty);
-            tempFileName = tempFileName.Replace(".", string.Empty);
-            tempFileName = tempFileName.Replace(":", string.Empty);
-            tempFileName = tempFileName.Replace("=", string.Empty);
-            tempFileName = tempFileName.Replace("?", string.Empty);
-            tempFileName += ".png";
-            byte[] bytes = System.IO.File.ReadAllBytes(Application.persistentDataPath + "/" + tempFileName);
+            byte[] bytes = System.IO.File.ReadAllBytes(ResolvePath(url));
             Texture2D tex = new Texture2D(50, 50);
             tex.LoadImage(bytes);
             tex.Apply();
